@@ -6,13 +6,12 @@ using System.Globalization;
 using System.IO;
 using System.Windows;
 using System.Windows.Input;
-using Infragistics.Windows.DataPresentation.Events;
 using Microsoft.Win32;
 using BelneLia.TorroRex.Infrastructure;
 using BelneLia.TorroRex.UI.Infrastructure;
 using BelneLia.TorroRex.Utility;
 using BelneLia.Visualisation.CommonShell;
-using Microsoft.Practices.Unity;
+using Unity;
 
 namespace BelneLia.TorroRex.Shell
 {

@@ -2,7 +2,7 @@ using System.Windows.Controls;
 using BelneLia.TorroRex.Localization;
 using BelneLia.TorroRex.UI.Infrastructure;
 using BelneLia.Visualisation.CommonShell;
-using Microsoft.Practices.Unity;
+using Unity;
 
 namespace BelneLia.TorroRex.Shell
 {

@@ -1,5 +1,5 @@
 using Microsoft.Practices.Composite.Events;
-using Microsoft.Practices.Unity;
+using Unity;
 using BelneLia.TorroRex.UI.Infrastructure;
 
 using BelneLia.Visualisation.CommonShell;

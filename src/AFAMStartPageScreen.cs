@@ -8,7 +8,7 @@ using BelneLia.TorroRex.UI.Infrastructure;
 using BelneLia.Visualisation.CommonShell;
 using BelneLia.Visualisation.Controls.StartPage;
 using BelneLia.Visualisation.Controls.Support.Commands;
-using Microsoft.Practices.Unity;
+using Unity;
 
 namespace BelneLia.TorroRex.Shell
 {
