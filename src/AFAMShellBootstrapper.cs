@@ -1,5 +1,8 @@
+using BelneLia.TorroRex.Infrastructure;
+using BelneLia.TorroRex.UI.Infrastructure;
 using BelneLia.Visualisation.CommonShell;
 using Microsoft.Practices.Composite.Modularity;
+using Unity;
 
 namespace BelneLia.TorroRex.Shell
 {
@@ -19,6 +22,16 @@ namespace BelneLia.TorroRex.Shell
         protected override void ConfigureContainer()
         {
             base.ConfigureContainer();
+            var application = new AFAMApplication(this.Container);
+            this.Container.RegisterInstance<IShellApplication>(application);
+            this.Container.RegisterInstance<IAfamApplication>(application);
+            this.Container.RegisterSingleton<IAfamOptions, AFAMOptions>();
+            this.Container.RegisterSingleton<IAfamCaseManager, AFAMCaseManager>();
+            this.Container.RegisterSingleton<IAfamPlugInManager, AFAMPlugInManager>();
+            this.Container.RegisterSingleton<IAfamDocument, AFAMDocument>();
+            this.Container.RegisterType<IAfamStartPage, AFAMStartPage>();
+            this.Container.RegisterType<ScreenContentControl, AFAMStartPageScreen>(AFAMStartPageScreen.FactoryKey);
+            this.Container.RegisterType<ScreenContentControl, AFAMBrowserScreen>(AFAMBrowserScreen.FactoryKey);
         }
 
         /// <summary>
