@@ -79,8 +79,8 @@ namespace BelneLia.TorroRex.Shell
                 DefaultOpenAction = (file) =>
                 {
                     var application = UnityContainer.Resolve<IAfamApplication>();
-                    // A missing file shows an error and is not opened, but the status line below
-                    // still reports it as opened.
+                    // A missing file shows an error and is not opened; only an opened file is
+                    // reported on the status line.
                     if (application != null && !System.IO.File.Exists(file.FilePath))
                     {
                         MessageBox.Show(string.Format(AFAMShellResource.Message_InvalidFilePath, file.FilePath));
@@ -88,8 +88,8 @@ namespace BelneLia.TorroRex.Shell
                     else if (application != null && application.OpenFileCommand.CanExecute(null))
                     {
                         application.OpenFileCommand.Execute(file.FilePath);
+                        ShowStatusMessage(string.Format(AFAMShellResource.Status_OpenFile, file.FilePath));
                     }
-                    ShowStatusMessage(string.Format(AFAMShellResource.Status_OpenFile, file.FilePath));
                 }
             };
             // Resolved once here, so the recent-case limit is fixed when the page is built.

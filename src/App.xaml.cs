@@ -115,6 +115,7 @@ namespace BelneLia.TorroRex.Shell
             AFAMLogHelper.AddLog("End to run bootstrapper");
 
             UnityContainer = bootstrapper.Container;
+            _afamPlugInManager = bootstrapper.Container.Resolve<IAfamPlugInManager>();
 
             // Get AFAM application and document objects
             var shellApp = bootstrapper.Container.Resolve<IShellApplication>() as AFAMApplication;
@@ -282,8 +283,7 @@ namespace BelneLia.TorroRex.Shell
                             if (option.RunMode == AFAMRunMode.PIMS)
                             {
                                 // The PIMS integrator plug-in is flagged as failed before shutting
-                                // down. _afamPlugInManager is never assigned in this class, so it
-                                // is null here unless something else sets it.
+                                // down.
                                 _afamPlugInManager.GetPlugInByName("AFAMPimsIntegrator").Error = true;
                             }
 
@@ -544,9 +544,8 @@ namespace BelneLia.TorroRex.Shell
 
         /// <summary>
         /// Known third-party Infragistics exceptions are swallowed silently. Exceptions from the
-        /// console's "WpfPL" source, or from UpdateWizardData, return without setting Handled, so
-        /// WPF still treats them as unhandled. Anything else is logged, shown once, and marked
-        /// handled.
+        /// console's "WpfPL" source, or from UpdateWizardData, are marked handled and ignored.
+        /// Anything else is logged, shown once, and marked handled.
         /// </summary>
         private void App_DispatcherUnhandledException(object sender, System.Windows.Threading.DispatcherUnhandledExceptionEventArgs e)
         {
@@ -574,6 +573,7 @@ namespace BelneLia.TorroRex.Shell
                     //2) when user wants to restart the console, first user clicks the restart button and get prompt message box saying save cases first, then this bug will pop-up.
                     if (e.Exception.Source.StartsWith("WpfPL", true, CultureInfo.CurrentCulture))
                     {
+                        e.Handled = true;
                         return;
                     }
 
@@ -583,11 +583,13 @@ namespace BelneLia.TorroRex.Shell
                     {
                         if (e.Exception.StackTrace.IndexOf(".UpdateWizardData()") != -1)
                         {
+                            e.Handled = true;
                             return;
                         }
                         // This happens when we leave all fields of a new data as a result of user's trim or filla action on a row in first wizard page.
                         if (e.Exception.StackTrace.IndexOf("at WpfPL") != -1)
                         {
+                            e.Handled = true;
                             return;
                         }
                     }
@@ -707,13 +709,13 @@ namespace BelneLia.TorroRex.Shell
                         lastModifyTime = file.LastWriteTime;
                         lastModify = file.Name;
                     }
-                    // Only the first ".afam" in a name is removed. For example "a.afam.afam" is
-                    // listed as "a.afam".
-                    listAFAMNames.Add(file.Name.Replace(".afam", ""));
+                    // The extension is removed once. For example "a.afam.afam" is listed as
+                    // "a.afam".
+                    listAFAMNames.Add(Path.GetFileNameWithoutExtension(file.Name));
                 }
 
                 AFAMMessageBoxWithSelection selectMB = new AFAMMessageBoxWithSelection();
-                selectMB.IntializeDialog(listAFAMNames, lastModify.Replace(".afam", ""));
+                selectMB.IntializeDialog(listAFAMNames, Path.GetFileNameWithoutExtension(lastModify));
                 selectMB.Owner = Application.Current.MainWindow;
                 selectMB.ShowDialog();
 
