@@ -11,7 +11,6 @@ using BelneLia.TorroRex.UI.Infrastructure;
 using BelneLia.TorroRex.Utility;
 using BelneLia.Visualisation.CommonShell;
 using BelneLia.Visualisation.Controls.Support.Commands;
-using Microsoft.Win32;
 using Unity;
 
 namespace BelneLia.TorroRex.Shell
@@ -159,10 +158,10 @@ namespace BelneLia.TorroRex.Shell
 
         private void SaveAs(object sender, ExecutedRoutedEventArgs e)
         {
-            var dialog = new SaveFileDialog { Filter = "Northwind Assay Management Case (*.afam)|*.afam" };
-            if (dialog.ShowDialog(this) == true)
+            var fileName = AFAMDocument.AskSaveFileName();
+            if (fileName != null)
             {
-                App.AFAMApp.Document.SaveCommand.Execute(dialog.FileName);
+                App.AFAMApp.Document.SaveCommand.Execute(fileName);
             }
         }
 

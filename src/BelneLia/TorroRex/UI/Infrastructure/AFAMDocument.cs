@@ -166,7 +166,10 @@ namespace BelneLia.TorroRex.UI.Infrastructure
             this.OnPropertyChanged("CurrentBranch");
         }
 
-        private static string AskSaveFileName()
+        /// <summary>
+        /// Asks for a case file to save to; null when the user cancels.
+        /// </summary>
+        internal static string AskSaveFileName()
         {
             var dialog = new SaveFileDialog { Filter = "Northwind Assay Management Case (*.afam)|*.afam" };
             return dialog.ShowDialog() == true ? dialog.FileName : null;
