@@ -671,9 +671,10 @@ namespace BelneLia.TorroRex.Shell
                 if (string.Equals(foundFile.FullName, displayNameReplaceAFAM))
                 {
                     displainNameFileName = foundFile;
-                    // The break stops the scan, so files after the display-name match never reach
-                    // unUIDList. The display-name branch below takes precedence anyway.
-                    break;
+                    // The scan goes on, so a saved case listed later still ends it. Files after
+                    // the display-name match reach unUIDList, but the display-name branch below
+                    // takes precedence anyway.
+                    continue;
                 }
                 unUIDList.Add(foundFile);
             }
@@ -719,9 +720,8 @@ namespace BelneLia.TorroRex.Shell
                 selectMB.Owner = Application.Current.MainWindow;
                 selectMB.ShowDialog();
 
-                // The user's choice is matched back by rebuilding "name.afam", and the comparison
-                // is case-sensitive. If no file matches, fileInfo is null.
-                var fileInfo = unUIDList.FirstOrDefault(x => string.Equals(x.Name, selectMB.DefaultCaseName + ".afam"));
+                // The user's choice is matched back by the name listed for each file.
+                var fileInfo = unUIDList.FirstOrDefault(x => string.Equals(Path.GetFileNameWithoutExtension(x.Name), selectMB.DefaultCaseName));
                 fileInfo.CopyTo(option.GetPimsModelSaveCaseName(), true);
                 fileInfo.Delete();
             }
