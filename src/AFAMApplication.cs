@@ -145,6 +145,10 @@ namespace BelneLia.TorroRex.Shell
 
         public Boolean OpenDocument(String fileName)
         {
+            if (this.Document == null)
+            {
+                this.Document = this.Container.Resolve<IAfamDocument>();
+            }
             if (Document.OpenDocument(fileName) != null)
                 return true;
             else
@@ -274,8 +278,7 @@ namespace BelneLia.TorroRex.Shell
                 recentFiles.Remove(fileName);
             }
             recentFiles.Insert(0, fileName);
-            // Only one entry is removed per call, which is enough because at most one is added.
-            if (recentFiles.Count > option.MaxRecentCasesNum)
+            while (recentFiles.Count > option.MaxRecentCasesNum)
             {
                 recentFiles.RemoveAt(recentFiles.Count - 1);
             }
@@ -412,7 +415,7 @@ namespace BelneLia.TorroRex.Shell
                 (this.ActiveWindow as MainWindow).NavigatorBar.NavigatorViews[0].IsSelected = true;
             
             IAfamCaseManager caseManager = Container.Resolve<IAfamCaseManager>();
-            IAfamCase currentCase = Document.GetCurrentCase();
+            IAfamCase currentCase = this.Document != null ? this.Document.GetCurrentCase() : null;
             if (currentCase != null)
                 caseManager.CloseCase(currentCase);
             if (this.Document != null)
