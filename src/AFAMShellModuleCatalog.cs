@@ -29,8 +29,8 @@ namespace BelneLia.TorroRex.Shell
             try
             {
                 // Needs an absolute path, since LoadFile does not resolve relative paths.
-                Assembly additinalAssembly = Assembly.LoadFile(assemblyPath);
-                this.AddModulesFromAssembly(additinalAssembly);
+                Assembly additionalAssembly = Assembly.LoadFile(assemblyPath);
+                this.AddModulesFromAssembly(additionalAssembly);
             }
             catch (Exception e)
             {

@@ -144,11 +144,11 @@ namespace BelneLia.TorroRex.Shell
             option.IsDebugEnvironment = isDebugPathExist;
             if (option.IsDebugEnvironment)
             {
-                (win as MainWindow).PlugInManagerVisiblity = System.Windows.Visibility.Visible;
+                (win as MainWindow).PlugInManagerVisibility = System.Windows.Visibility.Visible;
             }
             else
             {
-                (win as MainWindow).PlugInManagerVisiblity = System.Windows.Visibility.Collapsed;
+                (win as MainWindow).PlugInManagerVisibility = System.Windows.Visibility.Collapsed;
             }
 
             if (option.IsDebugEnvironment)
@@ -413,7 +413,7 @@ namespace BelneLia.TorroRex.Shell
                 if (!string.IsNullOrEmpty(option.PimsModelPath))
                 {
                     option.PIMSModelDisplayName = option.PimsModelPath.Substring(option.PimsModelPath.LastIndexOf('\\') + 1);
-                    option.PimsModelName = AFAMShellResource.TextCommonAAMCaselName;
+                    option.PimsModelName = AFAMShellResource.TextCommonAAMCaseName;
                 }
 
                 var licenseCookie = e.Args[2].ToString();
@@ -656,7 +656,7 @@ namespace BelneLia.TorroRex.Shell
         {
             DirectoryInfo hdDirectoryInWhichToSearch = new DirectoryInfo(option.PimsModelPath);
             FileInfo[] filesInDir = hdDirectoryInWhichToSearch.GetFiles("*.afam");
-            FileInfo displainNameFileName = null;
+            FileInfo displayNameFile = null;
             var displayNameReplaceAFAM = option.PimsModelPath + "\\" + option.PIMSModelDisplayName + ".afam";
             List<FileInfo> unUIDList = new List<FileInfo>();
             foreach (FileInfo foundFile in filesInDir)
@@ -670,7 +670,7 @@ namespace BelneLia.TorroRex.Shell
                 }
                 if (string.Equals(foundFile.FullName, displayNameReplaceAFAM))
                 {
-                    displainNameFileName = foundFile;
+                    displayNameFile = foundFile;
                     // The scan goes on, so a saved case listed later still ends it. Files after
                     // the display-name match reach unUIDList, but the display-name branch below
                     // takes precedence anyway.
@@ -678,11 +678,11 @@ namespace BelneLia.TorroRex.Shell
                 }
                 unUIDList.Add(foundFile);
             }
-            if (displainNameFileName != null)
+            if (displayNameFile != null)
             {
                 MessageBox.Show(AFAMShellResource.MsgRenameAAMCase, AFAMShellResource.Shell_ProductName, MessageBoxButton.OK, MessageBoxImage.Information);
-                displainNameFileName.CopyTo(option.GetPimsModelSaveCaseName(), true);
-                displainNameFileName.Delete();
+                displayNameFile.CopyTo(option.GetPimsModelSaveCaseName(), true);
+                displayNameFile.Delete();
             }
             else if (unUIDList.Count == 1) //case first letter changed.
             {
@@ -716,7 +716,7 @@ namespace BelneLia.TorroRex.Shell
                 }
 
                 AFAMMessageBoxWithSelection selectMB = new AFAMMessageBoxWithSelection();
-                selectMB.IntializeDialog(listAFAMNames, Path.GetFileNameWithoutExtension(lastModify));
+                selectMB.InitializeDialog(listAFAMNames, Path.GetFileNameWithoutExtension(lastModify));
                 selectMB.Owner = Application.Current.MainWindow;
                 selectMB.ShowDialog();
 

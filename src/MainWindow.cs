@@ -65,7 +65,7 @@ namespace BelneLia.TorroRex.Shell
             set { this.saveAsMenuItem.Visibility = value; }
         }
 
-        public Visibility PlugInManagerVisiblity
+        public Visibility PlugInManagerVisibility
         {
             get { return this.plugInManagerMenuItem.Visibility; }
             set { this.plugInManagerMenuItem.Visibility = value; }

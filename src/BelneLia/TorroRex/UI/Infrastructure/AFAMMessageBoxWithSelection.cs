@@ -42,7 +42,7 @@ namespace BelneLia.TorroRex.UI.Infrastructure
         /// <summary>
         /// Lists the names with the default one selected.
         /// </summary>
-        public void IntializeDialog(List<string> caseNames, string defaultCaseName)
+        public void InitializeDialog(List<string> caseNames, string defaultCaseName)
         {
             this.DefaultCaseName = defaultCaseName;
             this.names.ItemsSource = caseNames;

@@ -133,7 +133,7 @@ namespace BelneLia.TorroRex.UI.Infrastructure
             if (!string.IsNullOrEmpty(this.PimsModelPath))
             {
                 this.PIMSModelDisplayName = Path.GetFileName(this.PimsModelPath);
-                this.PimsModelName = AFAMShellResource.TextCommonAAMCaselName;
+                this.PimsModelName = AFAMShellResource.TextCommonAAMCaseName;
             }
         }
 
