@@ -61,10 +61,10 @@ namespace BelneLia.TorroRex.Shell
             {
                 isDebugPathExist = true;
                 MessageBox.Show("OnStartup.\r\nPlease attach to Visual Studio now.");
-                var fileTempFilePath = System.IO.File.ReadLines(debugFilePath).ToList();
-                if (fileTempFilePath.Count > 0)
+                var debugFileLines = System.IO.File.ReadLines(debugFilePath).ToList();
+                if (debugFileLines.Count > 0)
                 {
-                    var lang = fileTempFilePath.First();
+                    var lang = debugFileLines.First();
                     if (!string.IsNullOrEmpty(lang))
                     {
                         try
@@ -218,17 +218,17 @@ namespace BelneLia.TorroRex.Shell
                         mainWindow.NavigatorBar.Visibility = System.Windows.Visibility.Visible;
                         // With two arguments the path is taken from the second one, and the first
                         // is ignored here.
-                        var shellToDelete = e.Args.Count() == 1 ? e.Args[0].ToString() : e.Args[1].ToString();
+                        var caseFileName = e.Args.Count() == 1 ? e.Args[0].ToString() : e.Args[1].ToString();
                         try
                         {
-                            if (!app.OpenDocument(shellToDelete))
+                            if (!app.OpenDocument(caseFileName))
                             {
                                 MessageBox.Show(AFAMShellResource.Message_FailedOpenFile);
                             }
                         }
                         catch (Exception ex)
                         {
-                            MessageBox.Show(shellToDelete);
+                            MessageBox.Show(caseFileName);
                             MessageBox.Show(ex.StackTrace + "\n Message:" + ex.Message);
                         }
                        
@@ -657,8 +657,8 @@ namespace BelneLia.TorroRex.Shell
             DirectoryInfo hdDirectoryInWhichToSearch = new DirectoryInfo(option.PimsModelPath);
             FileInfo[] filesInDir = hdDirectoryInWhichToSearch.GetFiles("*.afam");
             FileInfo displayNameFile = null;
-            var displayNameReplaceAFAM = option.PimsModelPath + "\\" + option.PIMSModelDisplayName + ".afam";
-            List<FileInfo> unUIDList = new List<FileInfo>();
+            var displayNameCasePath = option.PimsModelPath + "\\" + option.PIMSModelDisplayName + ".afam";
+            List<FileInfo> leftoverCaseFiles = new List<FileInfo>();
             foreach (FileInfo foundFile in filesInDir)
             {
                 // This returns as soon as the target is met in enumeration order. Files listed
@@ -668,15 +668,15 @@ namespace BelneLia.TorroRex.Shell
                 {
                     return;
                 }
-                if (string.Equals(foundFile.FullName, displayNameReplaceAFAM))
+                if (string.Equals(foundFile.FullName, displayNameCasePath))
                 {
                     displayNameFile = foundFile;
                     // The scan goes on, so a saved case listed later still ends it. Files after
-                    // the display-name match reach unUIDList, but the display-name branch below
-                    // takes precedence anyway.
+                    // the display-name match reach leftoverCaseFiles, but the display-name branch
+                    // below takes precedence anyway.
                     continue;
                 }
-                unUIDList.Add(foundFile);
+                leftoverCaseFiles.Add(foundFile);
             }
             if (displayNameFile != null)
             {
@@ -684,18 +684,18 @@ namespace BelneLia.TorroRex.Shell
                 displayNameFile.CopyTo(option.GetPimsModelSaveCaseName(), true);
                 displayNameFile.Delete();
             }
-            else if (unUIDList.Count == 1) //case first letter changed.
+            else if (leftoverCaseFiles.Count == 1) //case first letter changed.
             {
                 MessageBox.Show(AFAMShellResource.MsgRenameAAMCase, AFAMShellResource.Shell_ProductName, MessageBoxButton.OK, MessageBoxImage.Information);
-                unUIDList.First().CopyTo(option.GetPimsModelSaveCaseName(), true);
-                unUIDList.First().Delete();
+                leftoverCaseFiles.First().CopyTo(option.GetPimsModelSaveCaseName(), true);
+                leftoverCaseFiles.First().Delete();
             }
-            else if (unUIDList.Count >= 2)
+            else if (leftoverCaseFiles.Count >= 2)
             {
                 var lastModify = string.Empty;
                 List<string> listAFAMNames = new List<string>();
                 DateTime lastModifyTime = DateTime.MinValue;
-                foreach (var file in unUIDList)
+                foreach (var file in leftoverCaseFiles)
                 {
                     // DateTime.MinValue marks "no file seen yet", so the first file always seeds
                     // the newest-so-far. A file whose LastWriteTime is exactly MinValue would be
@@ -721,7 +721,7 @@ namespace BelneLia.TorroRex.Shell
                 selectMB.ShowDialog();
 
                 // The user's choice is matched back by the name listed for each file.
-                var fileInfo = unUIDList.FirstOrDefault(x => string.Equals(Path.GetFileNameWithoutExtension(x.Name), selectMB.DefaultCaseName));
+                var fileInfo = leftoverCaseFiles.FirstOrDefault(x => string.Equals(Path.GetFileNameWithoutExtension(x.Name), selectMB.DefaultCaseName));
                 fileInfo.CopyTo(option.GetPimsModelSaveCaseName(), true);
                 fileInfo.Delete();
             }
