@@ -193,14 +193,12 @@ namespace BelneLia.TorroRex.Shell
                 shellApp.Document.RunCommand("InitializeAfamIntegrator", option.AppStartArg);
                 AFAMLogHelper.AddLog("End to AddPlugIn");
 
-                var app = shellApp;
-
                 // Eight or more arguments is the file-exchange launch form. It is checked before
                 // the 1/2/0/3 counts, and those counts never overlap with it. Counts 4 to 7 match
                 // no branch.
                 if (e.Args.Count() >= 8)
                 {
-                    LaunchParameterVersion1(e, bootstrapper, app);
+                    LaunchParameterVersion1(e, bootstrapper, shellApp);
                 }
 
                     //by default,command lines start application with path
@@ -209,7 +207,7 @@ namespace BelneLia.TorroRex.Shell
                     var mainWindow = (win as MainWindow);
                     // "/new" only hides the navigator bar. Any other single or second argument is
                     // treated as a case file path to open.
-                    if (string.Equals(e.Args[0].ToString(), "/new"))
+                    if (string.Equals(e.Args[0], "/new"))
                     {
                         mainWindow.NavigatorBar.Visibility = System.Windows.Visibility.Collapsed;
                     }
@@ -218,10 +216,10 @@ namespace BelneLia.TorroRex.Shell
                         mainWindow.NavigatorBar.Visibility = System.Windows.Visibility.Visible;
                         // With two arguments the path is taken from the second one, and the first
                         // is ignored here.
-                        var caseFileName = e.Args.Count() == 1 ? e.Args[0].ToString() : e.Args[1].ToString();
+                        var caseFileName = e.Args.Count() == 1 ? e.Args[0] : e.Args[1];
                         try
                         {
-                            if (!app.OpenDocument(caseFileName))
+                            if (!shellApp.OpenDocument(caseFileName))
                             {
                                 MessageBox.Show(AFAMShellResource.Message_FailedOpenFile);
                             }
@@ -250,7 +248,7 @@ namespace BelneLia.TorroRex.Shell
                     try
                     {
                         AFAMLogHelper.AddLog("Start to LaunchParameterVersion2");
-                        LaunchParameterVersion2(e, bootstrapper, app);
+                        LaunchParameterVersion2(e, bootstrapper, shellApp);
                         AFAMLogHelper.AddLog("End to LaunchParameterVersion2");
                         if (option.IsDebugEnvironment)
                         {
@@ -416,7 +414,7 @@ namespace BelneLia.TorroRex.Shell
                     option.PimsModelName = AFAMShellResource.TextCommonAAMCaseName;
                 }
 
-                var licenseCookie = e.Args[2].ToString();
+                var licenseCookie = e.Args[2];
                 option.DownloadWorkerStartArg = licenseCookie;
                 bootstrapper.Container.Resolve<IAfamCaseManager>().LicenseCookie = licenseCookie;
 
@@ -452,8 +450,7 @@ namespace BelneLia.TorroRex.Shell
                 else
                 {
                     AFAMLogHelper.AddLog("Start to CreateNewCase");
-                    var modelIdName = option.PimsModelName;
-                    AFAMApp.Document.CreateNewCase(modelIdName);
+                    AFAMApp.Document.CreateNewCase(option.PimsModelName);
                     AFAMLogHelper.AddLog("End to CreateNewCase");
                 }
 
@@ -498,7 +495,7 @@ namespace BelneLia.TorroRex.Shell
 
                 if (e.Args.Count() >= 9)//licience cookie is required for client connection in auto mode
                 {
-                    var licenseCookie = e.Args[8].ToString();
+                    var licenseCookie = e.Args[8];
                     option.DownloadWorkerStartArg = licenseCookie;
                     bootstrapper.Container.Resolve<IAfamCaseManager>().LicenseCookie = licenseCookie;
                 }
