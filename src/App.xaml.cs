@@ -85,7 +85,7 @@ namespace BelneLia.TorroRex.Shell
             // The splash screen appears only for a plain launch with no arguments.
             if (e.Args.Count() == 0)
             {
-                AspenSplashScreen.ShowSplashScreen("Fabrikam Assay Management", string.Empty, "V12", 2013, 2013, string.Empty);
+                AspenSplashScreen.ShowSplashScreen("Fabrikam Assay Management", string.Empty, AfamCommonAssemblyInfo.ixreRioVersion, AfamCommonAssemblyInfo.AssemblyCopyrightFrom, AfamCommonAssemblyInfo.AssemblyCopyrightFrom, string.Empty);
             }
 
             // Closing the main window ends the app. Multiple main windows are disabled to match.
@@ -252,7 +252,7 @@ namespace BelneLia.TorroRex.Shell
                         AFAMLogHelper.AddLog("End to LaunchParameterVersion2");
                         if (option.IsDebugEnvironment)
                         {
-                            AFAMLogHelper.Export(option.TempPath + "7.0.0.389");
+                            AFAMLogHelper.Export(option.TempPath + AfamCommonAssemblyInfo.AssemblyVersion);
                         }
                     }
                     catch (Exception de)
@@ -343,7 +343,7 @@ namespace BelneLia.TorroRex.Shell
             var defaultHtmlHelpFileFullPath = "file:///" + Path.Combine(asmDirectory, @"Html5\assaymanagementpims.htm");
 
             AFAMHelpProvider.Html5Helper = bootstrapper.Container.Resolve<IHtmlHelpHelper>();
-            AFAMHelpProvider.Html5Helper.InitHtmlHelpSystem(AFAMShellResource.Shell_ProductName, "V12", "7.0.0.389", defaultHtmlHelpFileFullPath);
+            AFAMHelpProvider.Html5Helper.InitHtmlHelpSystem(AFAMShellResource.Shell_ProductName, AfamCommonAssemblyInfo.ixreRioVersion, AfamCommonAssemblyInfo.AssemblyVersion, defaultHtmlHelpFileFullPath);
         }
 
         /// <summary>
